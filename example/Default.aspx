@@ -8,6 +8,7 @@
         Picture.Height = 60;
         Movie.Width = 10;
         Movie.Height = 5;
+        Movie.FlashVariables = new string[] { "lang=en", "autostart=1" };
     }
 </script>
 <vl:ImageOrFlash ID="Picture" runat="server" Url="~/images/a.png" />

@@ -251,6 +251,16 @@ namespace ValriLix.Web.ImageOrFlashControl
                         writer.RenderEndTag();
                     }
 
+                    // The flashvars param joins the FlashVariables items, each one name=value pair,
+                    // with "&", and is emitted only when the array holds items.
+                    if (_flashVariables != null && _flashVariables.Length > 0)
+                    {
+                        writer.AddAttribute(HtmlTextWriterAttribute.Name, "flashvars");
+                        writer.AddAttribute(HtmlTextWriterAttribute.Value, string.Join("&", _flashVariables));
+                        writer.RenderBeginTag(HtmlTextWriterTag.Param);
+                        writer.RenderEndTag();
+                    }
+
                     writer.AddAttribute(HtmlTextWriterAttribute.Name, "pluginspage");
                     writer.AddAttribute(HtmlTextWriterAttribute.Value, _pluginspage.ToString());
                     writer.RenderBeginTag(HtmlTextWriterTag.Param);

@@ -107,5 +107,13 @@ namespace ValriLix.Web.ImageOrFlashControl.Tests
             Assert.DoesNotContain("name=\"align\"", html);
             Assert.Contains("salign=br quality=high wmode=window bgcolor=#000000 base=/movies/ pluginspage=", Params(html));
         }
+
+        [Fact]
+        public void FlashVariablesAreJoinedIntoOneFlashvarsParam()
+        {
+            string html = _application.Render("MovieWithVariables", "Url=\"a.swf\"", "Control.FlashVariables = new string[] { \"a=1\", \"b=2\" };");
+
+            Assert.Contains("<param name=\"flashvars\" value=\"a=1&amp;b=2\">", html);
+        }
     }
 }
