@@ -149,9 +149,9 @@ namespace ValriLix.Web.ImageOrFlashControl
                 {
                     // Width and height are multiplied by 26.7 and rounded to int. For example, 10
                     // becomes 267 and 0 stays 0. The _cx and _cy params below receive these scaled
-                    // values, not the ones set on the control.
-                    _width = Convert.ToInt32(26.7f * _width);
-                    _height = Convert.ToInt32(26.7f * _height);
+                    // values; the control keeps the ones set on it, which the embed uses.
+                    int cx = Convert.ToInt32(26.7f * _width);
+                    int cy = Convert.ToInt32(26.7f * _height);
 
                     writer.AddAttribute("classid", _classid);
                     writer.AddAttribute("codebase", _codebase);
@@ -166,17 +166,17 @@ namespace ValriLix.Web.ImageOrFlashControl
 
                     // These checks test the scaled values. A size of zero or less therefore omits
                     // the _cx and _cy params.
-                    if (_width > 0)
+                    if (cx > 0)
                     {
                         writer.AddAttribute(HtmlTextWriterAttribute.Name, "_cx");
-                        writer.AddAttribute(HtmlTextWriterAttribute.Value, _width.ToString());
+                        writer.AddAttribute(HtmlTextWriterAttribute.Value, cx.ToString());
                         writer.RenderBeginTag(HtmlTextWriterTag.Param);
                         writer.RenderEndTag();
                     }
-                    if (_height > 0)
+                    if (cy > 0)
                     {
                         writer.AddAttribute(HtmlTextWriterAttribute.Name, "_cy");
-                        writer.AddAttribute(HtmlTextWriterAttribute.Value, _height.ToString());
+                        writer.AddAttribute(HtmlTextWriterAttribute.Value, cy.ToString());
                         writer.RenderBeginTag(HtmlTextWriterTag.Param);
                         writer.RenderEndTag();
                     }
@@ -209,8 +209,8 @@ namespace ValriLix.Web.ImageOrFlashControl
                     writer.RenderEndTag();
 
                     // Only members whose underlying value is above zero are written. The field
-                    // defaults to the first member, which is 0, so an unset alignment emits no
-                    // param. The same rule applies to salign below.
+                    // defaults to the first member, Default, which is 0, so an unset alignment emits
+                    // no param. The same rule applies to salign below.
                     if (_flashAlign > 0)
                     {
                         writer.AddAttribute(HtmlTextWriterAttribute.Name, "align");
@@ -266,8 +266,14 @@ namespace ValriLix.Web.ImageOrFlashControl
                     writer.RenderBeginTag(HtmlTextWriterTag.Param);
                     writer.RenderEndTag();
 
-                    // The embed element repeats the quality value as an attribute and declares the
-                    // Flash MIME type.
+                    // The embed element, for browsers that don't use the object, repeats the movie
+                    // address, the size as the img has it and the quality, and declares the Flash
+                    // MIME type.
+                    writer.AddAttribute(HtmlTextWriterAttribute.Src, ResolveUrl(_url));
+                    if (_width > 0)
+                        writer.AddAttribute(HtmlTextWriterAttribute.Width, _width.ToString());
+                    if (_height > 0)
+                        writer.AddAttribute(HtmlTextWriterAttribute.Height, _height.ToString());
                     writer.AddAttribute("quality", _flashQuality.ToString());
                     writer.AddAttribute(HtmlTextWriterAttribute.Type, "application/x-shockwave-flash");
                     writer.RenderBeginTag(HtmlTextWriterTag.Embed);
@@ -318,19 +324,20 @@ namespace ValriLix.Web.ImageOrFlashControl
     }
     public enum FlashScale
     {
-        Default, NoOrder, Exactfit
+        Default, NoBorder, Exactfit
     }
     /// <summary>
-    /// When these enums are used in the alignment checks above, member l has value 0 and is never
-    /// emitted. Order matters because the checks compare the underlying numbers.
+    /// When these enums are used in the alignment checks above, member Default has value 0 and is
+    /// never emitted, leaving the alignment to the player. Order matters because the checks compare
+    /// the underlying numbers.
     /// </summary>
     public enum FlashAlign
     {
-        l, r, t, b
+        Default, l, r, t, b
     }
     public enum FlashSalign
     {
-        l, r, t, b, tl, tr, bl, br
+        Default, l, r, t, b, tl, tr, bl, br
     }
     public enum FlashWmode
     {

@@ -75,7 +75,7 @@ namespace ValriLix.Web.ImageOrFlashControl.Tests
             Assert.Contains("<object classid=\"clsid:D27CDB6E-AE6D-11cf-96B8-444553540000\" codebase=\"http://download.macromedia.com/pub/shockwave/cabs/flash/swflash.cab#version=7,0,19,0\">", html);
             Assert.Equal("movie=/movies/a.swf _cx=267 _cy=134 Swliveconnect=False play=False loop=True menu=False scale=Default align=t"
                 + " quality=high wmode=opaque bgcolor=#000000 pluginspage=http://www.macromedia.com/go/getflashplayer", Params(html));
-            Assert.Contains("<embed quality=\"high\" type=\"application/x-shockwave-flash\" />", html);
+            Assert.Contains("<embed src=\"/movies/a.swf\" width=\"10\" height=\"5\" quality=\"high\" type=\"application/x-shockwave-flash\" />", html);
             Assert.DoesNotContain("<img", html);
         }
 
@@ -100,12 +100,11 @@ namespace ValriLix.Web.ImageOrFlashControl.Tests
         }
 
         [Fact]
-        public void AlignAtFirstMemberIsLeftOutSalignAndBaseAreWritten()
+        public void AlignLeftSalignAndBaseAreWritten()
         {
             string html = _application.Render("MovieWithBase", "Url=\"a.swf\" FlashAlign=\"l\" FlashSalign=\"br\" Base=\"/movies/\"", "");
 
-            Assert.DoesNotContain("name=\"align\"", html);
-            Assert.Contains("salign=br quality=high wmode=window bgcolor=#000000 base=/movies/ pluginspage=", Params(html));
+            Assert.Contains("align=l salign=br quality=high wmode=window bgcolor=#000000 base=/movies/ pluginspage=", Params(html));
         }
 
         [Fact]
